@@ -109,6 +109,8 @@ namespace dorrovo
                 this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             }
 
+            // The start-up item shows the registry state, as SetStartUp chooses by its header.
+            UpdateBtnState();
             // At startup the menu still shows its XAML header, so every saved note is reopened.
             OpenSaveFile();
             // Attached only after the saved position is applied, so restoring it does not write
@@ -128,12 +130,11 @@ namespace dorrovo
             {
                 string fileName = startPath.Substring(startPath.LastIndexOf("\\") + 1);
 
-                // Opening this HKLM key for writing needs administrator rights, otherwise the call
-                // throws.
-                RegistryKey Rgistry = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+                // The current user's Run key, which opens for writing without administrator rights.
+                RegistryKey Rgistry = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 if (Rgistry == null)
                 {
-                    Rgistry = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
+                    Rgistry = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
                 }
                 else
                 {
@@ -177,9 +178,9 @@ namespace dorrovo
             {
                 string fileName = startPath.Substring(startPath.LastIndexOf("\\") + 1);
 
-                RegistryKey Rgistry = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+                RegistryKey Rgistry = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 if (Rgistry == null)
-                    Rgistry = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
+                    Rgistry = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
 
                 // The action is chosen from the header text, so the header must match the registry
                 // state for the toggle to be right.
@@ -337,6 +338,7 @@ namespace dorrovo
 
             note thisnote = new note();
             thisnote.openFile = files[0];
+            allNotes.Add(thisnote);
             thisnote.Show();
         }
 
