@@ -280,7 +280,9 @@ namespace dorrovo
             // Other Datas elements survive because the file is reloaded first.
             XDocument xmldoc = XDocument.Load(data_path);
             var datas = xmldoc.Element("Datas");
-            datas.Element("location").Value = this.Left + "," + this.Top;
+            // Whole numbers, as init reads them with Convert.ToInt32; with display scaling Left
+            // and Top can have fractions.
+            datas.Element("location").Value = (int)this.Left + "," + (int)this.Top;
             xmldoc.Save(data_path);
         }
 
