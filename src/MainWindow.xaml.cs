@@ -163,6 +163,7 @@ namespace dorrovo
                     }
 
                 }
+                Rgistry.Close();
             }
         }
 
@@ -195,6 +196,7 @@ namespace dorrovo
                     Rgistry.DeleteValue(fileName, false);
                     startUp_btn.Header = "设置开机启动";
                 }
+                Rgistry.Close();
 
                 MessageBox.Show("设置完毕");
             }
