@@ -255,8 +255,8 @@ namespace dorrovo
             }
             else
             {
-                // This header text also stops double-click and OpenSaveFile from opening notes
-                // while they are hidden.
+                // This header text also stops double-click, OpenFile and OpenSaveFile from opening
+                // notes while they are hidden.
                 hide_allNotes_btn.Header = "显示所有便签";
             }
 
@@ -332,6 +332,8 @@ namespace dorrovo
         //打开保存文件
 		private void OpenFile(object sender, RoutedEventArgs e)
         {
+            // No file is opened while all notes are hidden, as with double-click.
+            if (hide_allNotes_btn.Header.ToString() == "显示所有便签") return;
             string[] files;
             files = myUtils.Add_File_Click("文件|*.txt;*.rtf", false);
             // Cancelling gives an empty array. Only the first selected file is used.
