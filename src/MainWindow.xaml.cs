@@ -131,22 +131,22 @@ namespace dorrovo
                 string fileName = startPath.Substring(startPath.LastIndexOf("\\") + 1);
 
                 // The current user's Run key, which opens for writing without administrator rights.
-                RegistryKey Rgistry = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-                if (Rgistry == null)
+                RegistryKey runKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+                if (runKey == null)
                 {
-                    Rgistry = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
+                    runKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
                 }
                 else
                 {
                     try
                     {
-                        if (Rgistry.GetValue(fileName) == null)
+                        if (runKey.GetValue(fileName) == null)
                         {
                             startUp_btn.Header = "设置开机启动";
                         }
                         else
                         {
-                            if (Rgistry.GetValue(fileName).ToString() == startPath)
+                            if (runKey.GetValue(fileName).ToString() == startPath)
                             {
                                 startUp_btn.Header = "取消开机启动";
                             }
@@ -163,7 +163,7 @@ namespace dorrovo
                     }
 
                 }
-                Rgistry.Close();
+                runKey.Close();
             }
         }
 
@@ -179,24 +179,24 @@ namespace dorrovo
             {
                 string fileName = startPath.Substring(startPath.LastIndexOf("\\") + 1);
 
-                RegistryKey Rgistry = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-                if (Rgistry == null)
-                    Rgistry = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
+                RegistryKey runKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+                if (runKey == null)
+                    runKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
 
                 // The action is chosen from the header text, so the header must match the registry
                 // state for the toggle to be right.
                 if (startUp_btn.Header.ToString() == "设置开机启动")
                 {
-                    Rgistry.SetValue(fileName, startPath);
+                    runKey.SetValue(fileName, startPath);
                     startUp_btn.Header = "取消开机启动";
                 }
                 else
                 {
                     // false: no exception when the value is already absent.
-                    Rgistry.DeleteValue(fileName, false);
+                    runKey.DeleteValue(fileName, false);
                     startUp_btn.Header = "设置开机启动";
                 }
-                Rgistry.Close();
+                runKey.Close();
 
                 MessageBox.Show("设置完毕");
             }
