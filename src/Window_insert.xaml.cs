@@ -4,15 +4,15 @@ using System.Windows.Controls;
 namespace dorrovo
 {
     /// <summary>
-    /// Window_innsert.xaml 的交互逻辑
+    /// Window_insert.xaml 的交互逻辑
     /// </summary>
-    public partial class Window_innsert : Window
+    public partial class Window_insert : Window
     {
         /// <summary>
         /// Plain bordered window that stays above other windows and has no taskbar entry, like the
         /// main button.
         /// </summary>
-        public Window_innsert()
+        public Window_insert()
         {
             InitializeComponent();
             this.Topmost = true;
