@@ -98,10 +98,8 @@ namespace dorrovo
             {
                 // Format is "left,top" as written by MainWindow_LocationChanged, e.g. "120,340"
                 // gives Left 120 and Top 340.
-                int left = Convert.ToInt32(location.Split(',')[0]);
-                int top = Convert.ToInt32(location.Split(',')[1]);
-                this.Left = left;
-                this.Top = top;
+                this.Left = Convert.ToInt32(location.Split(',')[0]);
+                this.Top = Convert.ToInt32(location.Split(',')[1]);
             }
             else
             {
@@ -244,11 +242,9 @@ namespace dorrovo
             // With no open notes the header is left unchanged.
             if (allNotes.Count == 0) return;//没有便签
 
-            Visibility change_to;
-
             // The first note decides for all. If it is hidden every note is shown, otherwise every
             // note is hidden, even in a mixed state.
-            change_to = allNotes[0].Visibility;
+            Visibility change_to = allNotes[0].Visibility;
             if (change_to == Visibility.Hidden)
             {
                 hide_allNotes_btn.Header = "隐藏所有便签";
@@ -334,8 +330,7 @@ namespace dorrovo
         {
             // No file is opened while all notes are hidden, as with double-click.
             if (hide_allNotes_btn.Header.ToString() == "显示所有便签") return;
-            string[] files;
-            files = myUtils.Add_File_Click("文件|*.txt;*.rtf", false);
+            string[] files = myUtils.Add_File_Click("文件|*.txt;*.rtf", false);
             // Cancelling gives an empty array. Only the first selected file is used.
             if (files.Length < 1) return;
             // The extension is lowercased, so ".RTF" passes too.
